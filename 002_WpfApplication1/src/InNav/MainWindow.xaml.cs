@@ -293,9 +293,13 @@ namespace InNav
         /// </summary>
         public void MainGrid_home()
         {
-            // Shows the POI column and collapses the 3D border column to zero width.
+            // Shows the POI column and collapses the 3D border column to zero width; MainGrid's
+            // columns go back to 3*, * and 0*, as POI's Border_MouseDown changed them.
             FirstGrid.ColumnDefinitions[1].Width = ColumnVisible;
             FirstGrid.ColumnDefinitions[0].Width = ColumnUnvisible;
+            MainGrid.ColumnDefinitions[0].Width = new GridLength(3, GridUnitType.Star);
+            MainGrid.ColumnDefinitions[1].Width = ColumnVisible;
+            MainGrid.ColumnDefinitions[2].Width = ColumnUnvisible;
         }
         
         /// <summary>
