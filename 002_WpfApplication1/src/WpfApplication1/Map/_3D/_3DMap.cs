@@ -169,7 +169,8 @@ namespace WpfApplication1.Map._3D
 
                         case EnumMapObject.Room:
                             color = GetColorMistnost();
-                            _ = (mapObject.Value as Room).Entrance;
+                            MapItem entrance = (mapObject.Value as Room).Entrance;
+                            CreateTextBloc(new Point3D(entrance.X, entrance.Y, entrance.Z), mapObject.Value.Name);
 
                             break;
                         case EnumMapObject.WC:
