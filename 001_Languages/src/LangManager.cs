@@ -50,7 +50,7 @@ namespace Languages
 
         public string GetCurrentLocalisation()
         {
-            return current.name;
+            return current != null ? current.name : english.name;
         }
 
         public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject

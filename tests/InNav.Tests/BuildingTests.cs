@@ -79,6 +79,12 @@ namespace InNav.Tests
             Assert.DoesNotContain(path, cell => cell.owner is Room);
             // Round R0 through the halls: 8 steps on floor 0, the stairs, 3 steps on floor 1.
             Assert.Equal(13, path.Count);
+
+            // When the position is the target, the walk is that one cell.
+            Assert.Equal(new List<MapItem>() { b.Position }, new WpfApplication1.Map.Path.Path(b).getPath(b.Position, b.Position));
+            // Two halls that don't meet: no walk at all, rather than one that stops short.
+            Building apart = Load(3, 1, 1, new Hall() { Name = "West", Items = Cells(0, 0, 0, 0, 0, 0) }, new Hall() { Name = "East", Items = Cells(2, 2, 0, 0, 0, 0) });
+            Assert.Empty(new WpfApplication1.Map.Path.Path(apart).getPath(apart.Map[0, 0, 0], apart.Map[2, 0, 0]));
         }
 
         [Fact]

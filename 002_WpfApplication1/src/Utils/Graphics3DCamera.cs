@@ -45,12 +45,12 @@ namespace Utils
                     actualAngleHor -= StepAngle;
                     break;
                 case EnumCameraMoveButtons.Up:
-                    // The check comes before the step, so with StepAngle 15 from 75 the angle
-                    // reaches 90; the limit holds to within one step.
-                    if (actualAngleVer < 80) actualAngleVer += StepAngle;
+                    // The step is taken only while the angle stays short of 90, where the camera
+                    // would look straight along its up direction.
+                    if (actualAngleVer + StepAngle < 90) actualAngleVer += StepAngle;
                     break;
                 case EnumCameraMoveButtons.Down:
-                    if (actualAngleVer > -80) actualAngleVer -= StepAngle;
+                    if (actualAngleVer - StepAngle > -90) actualAngleVer -= StepAngle;
                     break;
             }
 

@@ -445,12 +445,12 @@ namespace Utils
                 meshCyclinder.TriangleIndices.Add(index + 3);
                 meshCyclinder.TriangleIndices.Add(index + 2);
 
-                // U advances by 1/n per segment, but there are only n-1 segments, so the texture
-                // covers (n-1)/n of its width.
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)n, 0));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)n, 1));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)n + (1.0 / n), 0));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)n + (1.0 / n), 1));
+                // U advances by 1/(n-1) per segment over the n-1 segments, so the texture spans
+                // the whole wall.
+                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1), 0));
+                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1), 1));
+                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1) + (1.0 / (n - 1)), 0));
+                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1) + (1.0 / (n - 1)), 1));
 
 
 

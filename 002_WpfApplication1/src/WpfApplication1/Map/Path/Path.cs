@@ -34,16 +34,14 @@ namespace WpfApplication1.Map.Path
         }
 
         /// <summary>
-        /// Returns the cells from start to end inclusive. When start equals end, or no route
-        /// exists, close may be empty or hold unrelated nodes, and doWay's result follows from
-        /// that.
+        /// Returns the cells from start to end inclusive: only start when start equals end, and an
+        /// empty list when no route exists.
         /// </summary>
         public List<MapItem> getPath(MapItem start, MapItem end)
         {
             open = new List<NodeDist>();
             close = new List<NodeDist>();
-            search(start, end);
-            return doWay();
+            return search(start, end) ? doWay() : new List<MapItem>();
         }
 
         public List<MapItem> getPath(MapItem end)
@@ -102,9 +100,10 @@ namespace WpfApplication1.Map.Path
 
         private bool search(MapItem startNode, MapItem endNode) //A* function
         {
-            // Nothing is pushed here, so close stays empty for doWay.
+            // The start alone goes to close, so doWay returns just that cell.
             if (startNode.Equals(endNode))
             {
+                close.Add(new NodeDist(startNode, null, 0, 0));
                 return true;
             }
 

@@ -557,7 +557,7 @@ namespace WpfApplication1.Map._3D
                     }
                     else if (i + 1 < path.Count && path[i + 1].Z == item.Z - 1)
                     {
-                        Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(item.X), Y = getY(item.Z) - floorHight / 2, Z = getZ(item.Y) }, 2, floorHight, 0, color, color, color, color, color, color);
+                        Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(item.X), Y = getY(item.Z) - floorHight / 2, Z = getZ(item.Y) }, 2, floorHight / 2, 0, color, color, color, color, color, color);
                     }
                 }
                 else
