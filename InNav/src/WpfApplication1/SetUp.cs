@@ -98,7 +98,7 @@ namespace WpfApplication1
         /// </summary>
         private void Room_Hendler(object sender, MouseButtonEventArgs e)
         {
-            mainWindow.Map3D.Ui3D_MouseDown(((sender as Border).Tag as MyTag).Owner, e);
+            mainWindow.Map3D.Ui3D_MouseUp(((sender as Border).Tag as MyTag).Owner, e);
         }
     }
 }

@@ -94,8 +94,8 @@ namespace WpfApplication1.Map._3D
 
             //nastav kameru
             plocha3D.Camera = camera.Camera;
-            // A zero-step zoom makes the camera helper apply its defaults once before any user
-            // input.
+            // One zoom-in step from the camera helper's defaults places the camera before any
+            // user input.
             camera.MoveByButtons(Utils.Graphics3DCamera.EnumCameraMoveButtons.ZoomIn, 0, 0);
 
             //otáčení mapou
@@ -114,7 +114,7 @@ namespace WpfApplication1.Map._3D
 
             };
             // Runs as a preview event before the room's MouseUp. It records whether the press
-            // turned into a drag (canMove true), so Ui3D_MouseDown can ignore the click that ends
+            // turned into a drag (canMove true), so Ui3D_MouseUp can ignore the click that ends
             // a rotation.
             Border3D.PreviewMouseLeftButtonUp += (a, b) =>
             {
@@ -200,9 +200,9 @@ namespace WpfApplication1.Map._3D
                         {
                             DictiUIObject.Add(Ui3D, new ObjectInfo(color, mapObject.Value));
                             plocha3D.Children.Add(Utils.Graphics3DUtils01.ToVisual3D(Modely, Ui3D, ambientLight, rotateY, rotateX, rotateZ));
-                            // Selection fires on MouseUp despite the handler's name, so that it
-                            // runs after the Border's PreviewMouseLeftButtonUp has set hendled.
-                            Ui3D.MouseUp += Ui3D_MouseDown;
+                            // Selection fires on MouseUp, so that it runs after the Border's
+                            // PreviewMouseLeftButtonUp has set hendled.
+                            Ui3D.MouseUp += Ui3D_MouseUp;
                         }
                         else
                         {
@@ -282,12 +282,12 @@ namespace WpfApplication1.Map._3D
             position.X = getX(x);
             position.Y = getY(z) + 3;
             position.Z = getZ(y);
-            RotateTransform3D jsonTextRotX = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 1, 0), 0));
-            jsonTextRotX.Rotation = textRot_y;
-            jsonTextRotX.CenterX = position.X;
-            jsonTextRotX.CenterZ = position.Z;
+            RotateTransform3D textRotation = new RotateTransform3D(new AxisAngleRotation3D(new Vector3D(0, 1, 0), 0));
+            textRotation.Rotation = textRot_y;
+            textRotation.CenterX = position.X;
+            textRotation.CenterZ = position.Z;
             Model3DGroup text_block = Utils.Graphics3DUtils01.CreateBoxWhitText(text, null, position, 5, 3, 0);
-            plocha3D.Children.Add(Utils.Graphics3DUtils01.ToVisual3D(text_block, ambientLight, jsonTextRotX, rotateX, rotateZ));
+            plocha3D.Children.Add(Utils.Graphics3DUtils01.ToVisual3D(text_block, ambientLight, textRotation, rotateX, rotateZ));
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace WpfApplication1.Map._3D
         }
         #endregion       
 
-        public void Ui3D_MouseDown(object sender, MouseButtonEventArgs e)
+        public void Ui3D_MouseUp(object sender, MouseButtonEventArgs e)
         {
             // hendled is set by the Border's PreviewMouseLeftButtonUp when the press lasted long
             // enough to count as a rotation drag. In that case the click is not treated as a room
