@@ -186,10 +186,10 @@ namespace Utils
                 // Corner texture mapping: p0 gets the top-right of the image, p1 the top-left, p2
                 // the bottom-left and p4 the bottom-right. Swapping these rotates or mirrors the
                 // image.
-                meshFace.TextureCoordinates.Add(new Point((1), (0)));
-                meshFace.TextureCoordinates.Add(new Point((0), (0)));
-                meshFace.TextureCoordinates.Add(new Point((0), (1)));
-                meshFace.TextureCoordinates.Add(new Point((1), (1)));
+                meshFace.TextureCoordinates.Add(new Point(1, 0));
+                meshFace.TextureCoordinates.Add(new Point(0, 0));
+                meshFace.TextureCoordinates.Add(new Point(0, 1));
+                meshFace.TextureCoordinates.Add(new Point(1, 1));
 
                 DiffuseMaterial materialA = new DiffuseMaterial(
                    new ImageBrush()
@@ -297,8 +297,8 @@ namespace Utils
 
             // The steps are spread over 50 divisions, but the loops below run to 100. Theta
             // therefore turns twice around and phi runs 0 to 2π, so the surface is covered twice.
-            double dTheta = 2 * Math.PI / (double)50;
-            double dPhi = Math.PI / (double)50;
+            double dTheta = 2 * Math.PI / 50;
+            double dPhi = Math.PI / 50;
 
             MeshGeometry3D meshSphere = new MeshGeometry3D();
 
@@ -447,10 +447,10 @@ namespace Utils
 
                 // U advances by 1/(n-1) per segment over the n-1 segments, so the texture spans
                 // the whole wall.
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1), 0));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1), 1));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1) + (1.0 / (n - 1)), 0));
-                meshCyclinder.TextureCoordinates.Add(new Point(((double)i) / (double)(n - 1) + (1.0 / (n - 1)), 1));
+                meshCyclinder.TextureCoordinates.Add(new Point((double)i / (n - 1), 0));
+                meshCyclinder.TextureCoordinates.Add(new Point((double)i / (n - 1), 1));
+                meshCyclinder.TextureCoordinates.Add(new Point((double)i / (n - 1) + (1.0 / (n - 1)), 0));
+                meshCyclinder.TextureCoordinates.Add(new Point((double)i / (n - 1) + (1.0 / (n - 1)), 1));
 
 
 
@@ -549,13 +549,12 @@ namespace Utils
                 TriangleIndices = { 0, 1, 2, 0, 2, 3 }
             };
 
-            GeometryModel3D model3D = null;
-                meshFace.TextureCoordinates.Add(new Point((1), (0)));
-                meshFace.TextureCoordinates.Add(new Point((0), (0)));
-                meshFace.TextureCoordinates.Add(new Point((0), (1)));
-                meshFace.TextureCoordinates.Add(new Point((1), (1)));
+            meshFace.TextureCoordinates.Add(new Point(1, 0));
+            meshFace.TextureCoordinates.Add(new Point(0, 0));
+            meshFace.TextureCoordinates.Add(new Point(0, 1));
+            meshFace.TextureCoordinates.Add(new Point(1, 1));
 
-                model3D = new GeometryModel3D(meshFace, mat);
+            GeometryModel3D model3D = new GeometryModel3D(meshFace, mat);
 
             if (model3DGroup == null)
                 model3DGroup = new Model3DGroup();

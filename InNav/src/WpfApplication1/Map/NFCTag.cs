@@ -26,9 +26,9 @@ namespace WpfApplication1.Map
             {
                 if (value.Length == 3)
                 {
-                    X = (int)value[0];
-                    Y = (int)value[1];
-                    Z = (int)value[2];
+                    X = value[0];
+                    Y = value[1];
+                    Z = value[2];
                 }
             }
         }

@@ -30,9 +30,9 @@ namespace WpfApplication1.Map.Objects
             {
                 if (value.Length == 3)
                 {
-                    EntrX = (int)value[0];
-                    EntrY = (int)value[1];
-                    EntrZ = (int)value[2];
+                    EntrX = value[0];
+                    EntrY = value[1];
+                    EntrZ = value[2];
                 }
             }
         }

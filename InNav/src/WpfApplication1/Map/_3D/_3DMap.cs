@@ -467,15 +467,14 @@ namespace WpfApplication1.Map._3D
                     // cast result is used without a null check.
                     if(DictiUIObject[uiElement] != null)
                     {
-                        owner = null;
                         owner = rooms.Find((MapObject Item) =>
                         {
                             return DictiUIObject[uiElement].Owner.Equals(Item);
                         });                        
                     }
 
-                    // owner carries over from the previous element when the lookup is skipped, so
-                    // it is reset before each search.
+                    // owner carries over from the previous element when the lookup is skipped;
+                    // each search sets it anew.
                     if(owner != null)
                     {
                         color = Colors.Pink;
