@@ -298,19 +298,19 @@ namespace WpfApplication1.Map._3D
         {
             if (mapItem.WallA == MapItem.EnumWall.Wall)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) }, 1.0f / 5.0f, 0, 2, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) }, 1.0f / 5.0f, 0, 2, black, black, black, black, black, black);
             }
             if (mapItem.WallB == MapItem.EnumWall.Wall)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + -(cubeWidth / 2) }, 2, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - cubeWidth / 2 }, 2, 0, 1.0f / 5.0f, black, black, black, black, black, black);
             }
             if (mapItem.WallC == MapItem.EnumWall.Wall)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) }, 1.0f / 5.0f, 0, 2, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) }, 1.0f / 5.0f, 0, 2, black, black, black, black, black, black);
             }
             if (mapItem.WallD == MapItem.EnumWall.Wall)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - -(cubeWidth / 2) }, 2, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + cubeWidth / 2 }, 2, 0, 1.0f / 5.0f, black, black, black, black, black, black);
             }
         }
         /// <summary>
@@ -323,23 +323,23 @@ namespace WpfApplication1.Map._3D
 
             if (mapItem.WallA == MapItem.EnumWall.Door)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
             }
             if (mapItem.WallB == MapItem.EnumWall.Door)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + -(cubeWidth / 2) }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + -(cubeWidth / 2) }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - cubeWidth / 2 }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - cubeWidth / 2 }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
             }
             if (mapItem.WallC == MapItem.EnumWall.Door)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - -(cubeWidth / 2), Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + cubeWidth / 2, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - doorPostion }, 1.0f / 5.0f, 0, 0.5, black, black, black, black, black, black);
             }
             if (mapItem.WallD == MapItem.EnumWall.Door)
             {
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - -(cubeWidth / 2) }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
-                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) - -(cubeWidth / 2) }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) + doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + cubeWidth / 2 }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
+                Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(walles, new Point3D() { X = getX(mapItem.X) - doorPostion, Y = getY(mapItem.Z) + 1.0 / 4, Z = getZ(mapItem.Y) + cubeWidth / 2 }, 0.5, 0, 1.0f / 5.0f, black, black, black, black, black, black);
             }
         }
         /// <summary>
@@ -354,19 +354,19 @@ namespace WpfApplication1.Map._3D
             {
                 if (tag.Wall.ToLower().Equals("a"))
                 {
-                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X) + -(cubeWidth / 2) + 0.2, Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) }, 0.5, 0, 1, red, red, red, red, red, red);
+                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X) - cubeWidth / 2 + 0.2, Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) }, 0.5, 0, 1, red, red, red, red, red, red);
                     
                 }else if (tag.Wall.ToLower().Equals("b"))
                 {
-                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X), Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) + -(cubeWidth / 2) + 0.2 }, 1, 0, 0.5, red, red, red, red, red, red);
+                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X), Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) - cubeWidth / 2 + 0.2 }, 1, 0, 0.5, red, red, red, red, red, red);
 
                 }else if (tag.Wall.ToLower().Equals("c"))
                 {
-                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X) - -(cubeWidth / 2) - 0.2, Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) }, 0.5, 0, 1, red, red, red, red, red, red);
+                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X) + cubeWidth / 2 - 0.2, Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) }, 0.5, 0, 1, red, red, red, red, red, red);
 
                 }else if (tag.Wall.ToLower().Equals("d"))
                 {
-                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X), Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) - -(cubeWidth / 2) - 0.2 }, 1, 0, 0.5, red, red, red, red, red, red);
+                    Utils.Graphics3DUtils01.CreateBoxColorsOrTextures(tags, new Point3D() { X = getX(tag.X), Y = getY(tag.Z) + 1.0 / 4, Z = getZ(tag.Y) + cubeWidth / 2 - 0.2 }, 1, 0, 0.5, red, red, red, red, red, red);
 
                 }
             }
