@@ -58,12 +58,12 @@ namespace InNav
         /// <summary>
         /// Colunm visible (star) which is using for change column belongs the movement button
         /// </summary>
-        static GridLength ColumnVisible = new GridLength(1, GridUnitType.Star);
+        public static GridLength ColumnVisible = new GridLength(1, GridUnitType.Star);
 
         /// <summary>
         /// Colunm invisble (zero) which is using for change column belongs the movement button
         /// </summary>
-        static GridLength ColumnUnvisible = new GridLength(0, GridUnitType.Star);
+        public static GridLength ColumnUnvisible = new GridLength(0, GridUnitType.Star);
 
 
         /// <summary>

@@ -81,8 +81,8 @@ namespace WpfApplication1
         private void RoomType_Hendler(object sender, MouseButtonEventArgs e)
         {
             List<Room> rooms = mainWindow.building.GetAllRoomsOf(((sender as Border).Tag as MyTag).Owner as string);
-            mainWindow.FirstGrid.ColumnDefinitions[0].Width = new GridLength(1, GridUnitType.Star);
-            mainWindow.FirstGrid.ColumnDefinitions[1].Width = new GridLength(0, GridUnitType.Star);
+            mainWindow.FirstGrid.ColumnDefinitions[0].Width = InNav.MainWindow.ColumnVisible;
+            mainWindow.FirstGrid.ColumnDefinitions[1].Width = InNav.MainWindow.ColumnUnvisible;
             mainWindow.Map3D.HighlitObject(rooms);
 
             List<Border> elements = new List<Border>();
