@@ -316,7 +316,7 @@ namespace Utils
                     // The Y offset of one radius lifts the ball so its bottom rests on position.Y.
                     // Z is negated, which mirrors the placement along Z.
                     point.Y += position.Y + radius;
-                    point.Z+= -( position.Z);
+                    point.Z -= position.Z;
 
 
                     meshSphere.Positions.Add(point);
